@@ -13,7 +13,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip bestScoreClip;
     AudioSource source;
 
-    bool isSoundActive = true;
+    bool isSoundActive => GameManager.instance.GetSoundValue();
     // Start is called before the first frame update
     void Start()
     {   
@@ -27,8 +27,6 @@ public class SoundManager : MonoBehaviour
         }
 
         DontDestroyOnLoad(gameObject);
-    
-        isSoundActive = GameManager.instance.GetSoundValue();
     }
 
 
