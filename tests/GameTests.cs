@@ -255,7 +255,7 @@ public class GameTests : IDisposable
     [InlineData(0.3f, "1  False")]
     public void ScoreByDistance(float x, string expected)
     {
-        DataManager.SaveData(new PlayerData(4, false, true, false));
+        DataManager.SaveData(new PlayerData(5, false, true, false));
         Hit(x);
         Assert.Equal(expected, $"{Find("Score").GetComponent<TextMesh>().text} {Find("DialogUpdater").GetComponent<TextMesh>().text} {Host.Screen().Contains("Highest Score")}");
     }
