@@ -47,7 +47,7 @@ public class Square : MonoBehaviour
 
             if(!GameManager.instance.IsGameOver){
          // Increase Score- Spawn new Square 
-            float result = UnityEngine.Random.Range(-1.2f, 1.2f);
+            float result = UnityEngine.Random.Range(minYPos, maxYPos);
             Spawner.ins.Spawn( new Vector3(-2,result,0));
 
 
