@@ -5,9 +5,7 @@ public static class DataManager
 {
     public static void SaveData(PlayerData pd)
     {
-        PlayerData data = new PlayerData(pd.bestScore, pd.isFirstTime, pd.soundValue, pd.noAds);
-
-        File.WriteAllText(Application.persistentDataPath + "/data.rxr", JsonUtility.ToJson(data));
+        File.WriteAllText(Application.persistentDataPath + "/data.rxr", JsonUtility.ToJson(pd));
     }
 
     public static PlayerData LoadData()
@@ -30,8 +28,7 @@ public static class DataManager
         else
         {
             Debug.LogError("File does not exist");
-            PlayerData data = new PlayerData(0,true, true,false) ; 
-            return data;
+            return new PlayerData(0,true, true,false);
         }
     }
 }
