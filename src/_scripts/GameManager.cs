@@ -124,9 +124,9 @@ public class GameManager : MonoBehaviour
         return soundValue;
     }
 
-    public void SetSoundValue(bool w)
+    public void SetSoundValue(bool value)
     {
-        soundValue = w;
+        soundValue = value;
         Save();
     }
 
