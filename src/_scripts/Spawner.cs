@@ -48,8 +48,8 @@ public class Spawner : MonoBehaviour
     {
         float timeToTravel = UnityEngine.Random.Range(minTimeToTravel, maxTimeToTravel);
 
-        Square anotherObj = obj.GetComponent<Square>();
-        anotherObj.enabled = true;
-        anotherObj.timeToTravel = timeToTravel;
+        Square square = obj.GetComponent<Square>();
+        square.enabled = true;
+        square.timeToTravel = timeToTravel;
     }
 }
